@@ -1,0 +1,370 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Web;
+using System.Web.Mvc;
+using OnlineStore.Models;
+
+namespace OnlineStore.Controllers
+{
+    public class AdminController : Controller
+    {
+        IFashionRepository repo;
+        public AdminController(IFashionRepository obj)
+        {
+            repo = obj;
+
+            ViewBag.brandsList = repo.getAllBrands();
+            ViewBag.LatestItemsList = repo.getLatestItems();
+            ViewBag.PopularItemsList = repo.getPopularItems();
+            ViewBag.catList = repo.getAllCategories();
+      
+        }
+
+
+        public ActionResult Index()
+        {
+            if (Session["user"] != null)
+            {
+                ViewBag.no_of_users = repo.getAllUsers().ToList().Count();
+
+                ViewBag.no_of_Products = repo.getAllItems().ToList().Count();
+                return View();
+            }
+            else
+                return RedirectToAction("Index", "Home");
+        }
+
+        public ActionResult AddProduct()
+        {
+            if (Session["user"] != null)
+            {
+                ViewBag.categoriesList = repo.getAllCategories();
+                ViewBag.brandsList = repo.getAllBrands();
+                return View(repo.getAllSubCategories().ToList());
+            }
+            else
+                return RedirectToAction("Index", "Home");
+        }
+
+        public ActionResult AddBrand()
+        {
+            if (Session["user"] != null)
+            {
+                ViewBag.brandsList = repo.getAllBrands();
+                return View();
+            }
+            else
+                return RedirectToAction("Index", "Home");
+        }
+
+        public ActionResult AddBrandItem(brand b)
+        {
+            if (Session["user"] != null)
+            {
+                if (repo.addBrand(b) == false)
+                    ViewBag.info = "failed";
+                ViewBag.brandsList = repo.getAllBrands();
+                return View("AddBrand");
+
+            }
+            else
+                return RedirectToAction("Index", "Home");
+        }
+
+        public ActionResult AddCategory()
+        {
+            if (Session["user"] != null)
+            {
+                ViewBag.categoryList = repo.getAllCategories();
+                return View();
+            }
+            else
+                return RedirectToAction("Index", "Home");
+        }
+
+
+        public ActionResult AddCategoryItem(category c)
+        {
+            if (Session["user"] != null)
+            {
+                if (repo.addCategory(c) == false)
+                    ViewBag.info = "failed";
+                ViewBag.categoryList = repo.getAllCategories();
+                return View("AddCategory");
+
+            }
+            else
+               return RedirectToAction("Index", "Home");
+        }
+
+        public ActionResult AddSubCategory()
+        {
+            if (Session["user"] != null)
+            {
+                dataEntities mygategoryEntity = new dataEntities();
+            ViewBag.subCategoryList = repo.getAllSubCategories();
+            return View(mygategoryEntity.categories.ToList());
+            }
+            else
+                return RedirectToAction("Index", "Home");
+        }
+
+
+       public ActionResult AddSubCategoryItem(subCategory c)
+        {
+            if (Session["user"] != null)
+            {
+                string test = Request["cat"];
+                dataEntities mygategoryEntity = new dataEntities();
+                if (repo.addSubCategory(c,test) == false)
+                    ViewBag.info = "failed";
+                ViewBag.categoryList = repo.getAllCategories();
+                return View("AddSubCategory", mygategoryEntity.categories.ToList());
+
+            }
+            else
+                return RedirectToAction("Index", "Home");
+        }
+
+        public ActionResult Profile()
+        {
+            if (Session["user"] != null)
+                return View();
+            else
+                return RedirectToAction("Index", "Home");
+        }
+
+        public ActionResult Additem(item it)
+        {
+            if (Session["user"] != null)
+            {
+                dataEntities d = new dataEntities();
+                int new_id;
+                if (d.items.Count() == 0)
+                {
+                    new_id = 1;
+                }
+                else
+                {
+                    new_id = d.items.Max(x => x.item_Id) + 1;
+                }
+
+                for (int i = 0; i < Request.Files.Count; i++)
+                {
+                    var file = Request.Files[i];
+                    file.SaveAs(Server.MapPath("~\\Files\\" + new_id + "_img_" + (i + 1) + ".jpg"));
+                    it.image_name = "";
+                }
+
+                subCategory s = d.subCategories.First(x => x.subName.Equals(it.subName));
+
+                it.s_id = s.s_Id;
+                repo.addItem(it);
+                ViewBag.no_of_users = repo.getAllUsers().ToList().Count();
+
+                ViewBag.no_of_Products = repo.getAllItems().ToList().Count();
+
+                return View("Index");
+            }
+            else
+                return RedirectToAction("Index", "Home");
+        }
+
+        public ActionResult Products()
+        {
+            if (Session["user"] != null)
+            {
+                return View(repo.getAllItems());
+            }
+            else
+                return RedirectToAction("Index", "Home");
+        }
+       
+
+        public ActionResult Users()
+        {
+            if (Session["user"] != null)
+            {
+                return View(repo.getAllUsers());
+            }
+
+            else
+                return RedirectToAction("Index", "Home");
+        }
+
+        public ActionResult UpdateUser(user u)
+        {
+            if (Session["user"] != null)
+            {
+                return View(u);
+            }
+            else
+                return RedirectToAction("Index", "Home");
+        }
+
+        public ActionResult UpdateSave(user i)
+        {
+            if (Session["user"] != null)
+            {
+                repo.updateUser(i);
+                return View("Users",repo.getAllUsers());
+            }
+            else
+                return RedirectToAction("Index", "Home");
+        }
+
+        public ActionResult DeleteUser(user u)
+        {
+            if (Session["user"] != null)
+            {
+                repo.deleteUser(u);
+                return View("Users",repo.getAllUsers());
+            }
+            else
+                return RedirectToAction("Index", "Home");
+        }
+
+        public ActionResult DeleteItem(item i)
+        {
+            if (Session["user"] != null)
+            {
+                repo.deleteItem(i);
+                return View("Products", repo.getAllItems());
+            }
+            else
+                return RedirectToAction("Index", "Home");
+        }
+
+
+
+        public ActionResult Remove()
+        {
+            if (Session["user"] != null)
+            {
+                ViewBag.brandsList = repo.getAllBrands();
+                ViewBag.categoryList = repo.getAllCategories();
+                ViewBag.subcategoryList = repo.getAllSubCategories();
+                return View();
+            }
+            else
+                return RedirectToAction("Index", "Home");
+        }
+
+        public ActionResult DeleteSelected()
+        {
+            if (Session["user"] != null)
+            {
+                if (Request["b"] != null)
+                {
+                    repo.deleteBrand(Request["brand"]);
+                    ViewBag.info = "bDel";
+                }
+                else if (Request["c"] != null)
+                {
+                    repo.deleteCategory(Request["category"]);
+                    ViewBag.info = "cDel";
+                }
+                else if (Request["sc"] != null)
+                {
+                    string cat = Request["gcategory"];
+                    string subName = Request["subName"];
+                    repo.deleteSubCategory(cat, subName);
+                    ViewBag.info = "sDel";
+                }
+                ViewBag.subcategoryList = repo.getAllSubCategories();
+                ViewBag.brandsList = repo.getAllBrands();
+                ViewBag.categoryList = repo.getAllCategories();
+                return View("Remove");
+            }
+            else
+                return RedirectToAction("Index", "Home");
+        }
+
+        public ActionResult UpdateItem(item u)
+        {
+            if (Session["user"] != null) {
+                return View(u); }
+            else
+                return RedirectToAction("Index", "Home");
+        }
+
+        public ActionResult UpdateItemSave(item i)
+        {
+            if (Session["user"] != null)
+            {
+                repo.updateItem(i);
+                return View("Products", repo.getAllItems());
+            }
+            else
+                return RedirectToAction("Index", "Home");
+        }
+
+        public ActionResult ManageAdmins()
+        {
+            if (Session["user"] != null)
+                return View(repo.getAdmins());
+            else
+                return RedirectToAction("Index", "Home");
+        }
+
+        public ActionResult AddAdmin()
+        {
+            if (Session["user"] != null)
+                return View();
+            else
+                return RedirectToAction("Index", "Home");
+        }
+
+        public ActionResult AddAdminBack(user u)
+        {
+            if (Session["user"] != null)
+            {
+                repo.addUser(u);
+                return View("AddAdmin");
+            }
+            else
+                return RedirectToAction("Index", "Home");
+        }
+
+        public ActionResult getAllOrders()
+        {
+            if (Session["user"] != null)
+            {
+                return View(repo.getOrders());
+            }
+            else
+                return RedirectToAction("Index", "Home");
+        }
+
+        public ActionResult orderDetail(order o)
+        {
+            if (Session["user"] != null)
+            {
+                dataEntities mygategoryEntity = new dataEntities();
+                List<orderDetail> mylist = mygategoryEntity.orderDetails.Where(x => x.o_id == o.order_Id).Select(x => x).ToList();
+                if (o.total_amount == -1)
+                {
+                    ViewBag.val = "abc";
+                }
+                return View(mylist);
+            }
+            else
+                return RedirectToAction("Index", "Home");
+        }
+
+        public ActionResult category()
+        {
+            if (Session["user"] != null)
+            {
+                dataEntities mygategoryEntity = new dataEntities();
+                string cat = Request["cat"];
+                category my = mygategoryEntity.categories.FirstOrDefault(x => x.c_name.Equals(cat));
+                List<subCategory> mylist = mygategoryEntity.subCategories.Where(x => x.c_Id == my.category_Id).ToList();
+                return View("subCats", mylist);
+            }
+            else
+                return RedirectToAction("Index", "Home");
+        }
+	}
+}
