@@ -15,6 +15,7 @@ namespace OnlineStore
             FilterConfig.RegisterGlobalFilters(GlobalFilters.Filters);
             RouteConfig.RegisterRoutes(RouteTable.Routes);
             BundleConfig.RegisterBundles(System.Web.Optimization.BundleTable.Bundles);
+            ControllerBuilder.Current.SetControllerFactory(new RepositoryControllerFactory());
         }
         protected void Application_BeginRequest()
         {

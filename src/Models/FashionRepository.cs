@@ -98,7 +98,7 @@ namespace OnlineStore.Models
         public void updateUser(user u)
         {
             dataEntities db = new dataEntities();
-            db.Entry(u).State = System.Data.EntityState.Modified;
+            db.Entry(u).State = System.Data.Entity.EntityState.Modified;
             db.SaveChanges();
         }
         public void deleteUser(user u)

@@ -1,0 +1,77 @@
+using System.Diagnostics;
+using System.Net;
+using System.Net.Sockets;
+using Xunit;
+
+namespace OnlineStore.Tests;
+
+// Serves a copy of the built web root (src/) through start.sh on a free loopback port,
+// with a fresh database made from its schema file; the user's database stays untouched.
+public sealed class Site : IDisposable
+{
+    public readonly string Root = Path.Combine(Path.GetTempPath(), "onlinestore-" + Guid.NewGuid().ToString("N"));
+    public readonly Uri Address;
+    readonly Process server;
+
+    public Site()
+    {
+        var repo = AppContext.BaseDirectory;
+        while (!File.Exists(Path.Combine(repo, "start.sh"))) repo = Path.GetDirectoryName(repo);
+        Copy(Path.Combine(repo, "src"), Root);
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+        listener.Stop();
+        Address = new Uri($"http://127.0.0.1:{port}/");
+        var start = new ProcessStartInfo("bash", Path.Combine(repo, "start.sh")) { RedirectStandardOutput = true };
+        start.Environment["PORT"] = port.ToString();
+        start.Environment["WEB"] = Root;
+        server = Process.Start(start);
+        using var client = new HttpClient();
+        for (var until = DateTime.Now.AddMinutes(3); ; Thread.Sleep(1000))
+        {
+            try { if (client.GetAsync(Address).Result.IsSuccessStatusCode) return; }
+            catch (AggregateException) when (DateTime.Now < until) { }
+            if (DateTime.Now > until) throw new TimeoutException("the site did not start");
+        }
+    }
+
+    static void Copy(string from, string to)
+    {
+        foreach (var dir in Directory.GetDirectories(from, "*", SearchOption.AllDirectories))
+            Directory.CreateDirectory(dir.Replace(from, to));
+        foreach (var file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
+            if (!file.EndsWith(".db") && !file.Contains("/Files/")) File.Copy(file, file.Replace(from, to));
+    }
+
+    // A browser of its own: its cookies keep its ASP.NET session.
+    public HttpClient Browser() =>
+        new(new HttpClientHandler { CookieContainer = new CookieContainer() }) { BaseAddress = Address };
+
+    public string Sql(string sql)
+    {
+        var p = Process.Start(new ProcessStartInfo("sqlite3", new[] { Path.Combine(Root, "App_Data", "shop.db"), sql }) { RedirectStandardOutput = true });
+        var output = p.StandardOutput.ReadToEnd();
+        p.WaitForExit();
+        return output.Trim();
+    }
+
+    public void Dispose()
+    {
+        server.Kill(true);
+        server.WaitForExit();
+        Directory.Delete(Root, true);
+    }
+}
+
+[CollectionDefinition("site")]
+public class SiteCollection : ICollectionFixture<Site> { }
+
+public static class BrowserExtensions
+{
+    public static string Get(this HttpClient browser, string url) => browser.GetStringAsync(url).Result;
+
+    public static string Post(this HttpClient browser, string url, params (string, string)[] fields) =>
+        browser.PostAsync(url, new FormUrlEncodedContent(fields.Select(f => KeyValuePair.Create(f.Item1, f.Item2)))).Result
+            .Content.ReadAsStringAsync().Result;
+}
