@@ -203,7 +203,7 @@ namespace OnlineStore.Controllers
                 repo.updateItemsQuantity(it);
 
             }
-            repo.AddOrder(cart,usr);
+            repo.AddOrder(cart.Select((it, n) => new item { item_Id = it.item_Id, price = it.price, qSaled = SessionQuantities()[n] }).ToList(), usr);
             
             ViewBag.q = SessionQuantities();
             return View("MyCart", cart);
@@ -315,34 +315,34 @@ namespace OnlineStore.Controllers
         public JsonResult aSearch(string val="",string cat="",string sub_cat="",string brand="")
         {
             dataEntities fn = new dataEntities();
-            string sql = "";
+            List<item> i = new List<item>();
             int sub = int.Parse(sub_cat);
             if (cat.Equals("0") && brand.Equals("0"))
             {
-               var i= repo.findItems(val);
+               i = repo.findItems(val);
             }
             else if (cat.Equals("0") && !(brand.Equals("0")))
             {
-               var i= fn.items.Where(x => x.brand.Equals(brand) && x.name.Contains(val)).Select(x => x).ToList();
+               i = fn.items.Where(x => x.brand.Equals(brand) && x.name.Contains(val)).Select(x => x).ToList();
             }
             else if (!(cat.Equals("0")) && (sub!=0) && (brand.Equals("0")))
             {
-                var i = fn.items.Where(x => x.category.Equals(cat) && x.s_id == sub && x.name.Contains(val)).Select(x => x).ToList();
+                i = fn.items.Where(x => x.category.Equals(cat) && x.s_id == sub && x.name.Contains(val)).Select(x => x).ToList();
             }
             else if (!(cat.Equals("0")) && (sub != 0) && !(brand.Equals("0")))
             {
-                var i = fn.items.Where(x => x.category.Equals(cat) && x.brand.Equals(brand) &&  x.s_id == sub && x.name.Contains(val)).Select(x => x).ToList();
+                i = fn.items.Where(x => x.category.Equals(cat) && x.brand.Equals(brand) &&  x.s_id == sub && x.name.Contains(val)).Select(x => x).ToList();
             }
             else if (!(cat.Equals("0")) && (sub == 0) && !(brand.Equals("0")))
             {
-                var i = fn.items.Where(x => x.category.Equals(cat) && x.brand.Equals(brand) && x.name.Contains(val)).Select(x => x).ToList();
+                i = fn.items.Where(x => x.category.Equals(cat) && x.brand.Equals(brand) && x.name.Contains(val)).Select(x => x).ToList();
             }
             else if (!(cat.Equals("0")) && (sub == 0) && (brand.Equals("0")))
             {
-                var i = fn.items.Where(x => x.category.Equals(cat) && x.name.Contains(val)).Select(x => x).ToList();
+                i = fn.items.Where(x => x.category.Equals(cat) && x.name.Contains(val)).Select(x => x).ToList();
             }
 
-            return Json(sql);
+            return Json(i.Select(x => new { x.item_Id, x.name, x.brand, x.category, x.subName, x.price, x.stock }));
         }
     }
 }

@@ -4,3 +4,16 @@ function check(action, input) {
         .then(function (r) { return r.text(); })
         .then(function (html) { document.getElementById(action).innerHTML = html; });
 }
+
+function quickSearch(form) {
+    fetch("/Home/aSearch", { method: "POST", body: new URLSearchParams(new FormData(form)) })
+        .then(function (r) { return r.json(); })
+        .then(function (items) {
+            var list = document.getElementById("found");
+            list.innerHTML = "";
+            items.forEach(function (i) {
+                list.appendChild(document.createElement("li")).textContent = i.name + " - " + i.brand + " - " + i.price;
+            });
+        });
+    return false;
+}

@@ -71,6 +71,9 @@ public static class BrowserExtensions
 {
     public static string Get(this HttpClient browser, string url) => browser.GetStringAsync(url).Result;
 
+    // The page's own content, without the layout's lists.
+    public static string Main(this string page) => page[page.IndexOf("<main>")..page.IndexOf("</main>")];
+
     public static string Post(this HttpClient browser, string url, params (string, string)[] fields) =>
         browser.PostAsync(url, new FormUrlEncodedContent(fields.Select(f => KeyValuePair.Create(f.Item1, f.Item2)))).Result
             .Content.ReadAsStringAsync().Result;
