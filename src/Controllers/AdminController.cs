@@ -153,7 +153,7 @@ namespace OnlineStore.Controllers
                 for (int i = 0; i < Request.Files.Count; i++)
                 {
                     var file = Request.Files[i];
-                    file.SaveAs(Server.MapPath("~\\Files\\" + new_id + "_img_" + (i + 1) + ".jpg"));
+                    file.SaveAs(Server.MapPath("~/Files/" + new_id + "_img_" + (i + 1) + ".jpg"));
                     it.image_name = "";
                 }
 

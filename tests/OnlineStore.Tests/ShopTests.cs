@@ -52,9 +52,7 @@ public class ShopTests(Site site)
     [Fact]
     public void CheckOutRecordsTheOrderedQuantitiesAndTheHistoryShowsThem()
     {
-        var browser = site.Browser();
-        browser.Post("/Home/Verify", ("name", "cara"), ("email", "cara@shop"), ("password", "pw"));
-        browser.Post("/Home/VerifyLogin", ("email", "cara@shop"), ("password", "pw"));
+        var browser = site.LoggedIn("cara");
         var coat = AddItem("Coat", "Warm", "Women", "100");
         var scarf = AddItem("Scarf", "Warm", "Women", "15");
         site.Sql($"UPDATE item SET qSaled = 4 WHERE item_Id = {coat}");
@@ -74,6 +72,8 @@ public class ShopTests(Site site)
         Assert.Contains("Coat x 2 = 200", lines);
         Assert.Contains("Scarf x 5 = 75", lines);
         Assert.Contains("/Home/userHistory", lines);
+        Assert.Contains($"orderDetail?order_Id={order[0]}\">Order {order[0]}</a> cara", browser.Get("/Admin/getAllOrders"));
+        Assert.Contains("/Admin/getAllOrders", browser.Get($"/Admin/orderDetail?order_Id={order[0]}"));
     }
 
     [Fact]

@@ -48,6 +48,14 @@ public sealed class Site : IDisposable
     public HttpClient Browser() =>
         new(new HttpClientHandler { CookieContainer = new CookieContainer() }) { BaseAddress = Address };
 
+    public HttpClient LoggedIn(string name)
+    {
+        var browser = Browser();
+        browser.Post("/Home/Verify", ("name", name), ("email", name + "@shop"), ("password", "pw"));
+        browser.Post("/Home/VerifyLogin", ("email", name + "@shop"), ("password", "pw"));
+        return browser;
+    }
+
     public string Sql(string sql)
     {
         var p = Process.Start(new ProcessStartInfo("sqlite3", new[] { Path.Combine(Root, "App_Data", "shop.db"), sql }) { RedirectStandardOutput = true });
