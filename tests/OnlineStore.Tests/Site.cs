@@ -23,7 +23,7 @@ public sealed class Site : IDisposable
         int port = ((IPEndPoint)listener.LocalEndpoint).Port;
         listener.Stop();
         Address = new Uri($"http://127.0.0.1:{port}/");
-        var start = new ProcessStartInfo("bash", Path.Combine(repo, "start.sh")) { RedirectStandardOutput = true };
+        var start = new ProcessStartInfo("bash", Path.Combine(repo, "start.sh"));
         start.Environment["PORT"] = port.ToString();
         start.Environment["WEB"] = Root;
         server = Process.Start(start);
