@@ -198,14 +198,15 @@ namespace OnlineStore.Controllers
         {
             var cart = SessionCart();
             var usr = Session["user"] as user ?? new user();
+            var quantities = SessionQuantities();
             foreach(var it in cart)
             {
                 repo.updateItemsQuantity(it);
 
             }
-            repo.AddOrder(cart.Select((it, n) => new item { item_Id = it.item_Id, price = it.price, qSaled = SessionQuantities()[n] }).ToList(), usr);
+            repo.AddOrder(cart.Select((it, n) => new item { item_Id = it.item_Id, price = it.price, qSaled = quantities[n] }).ToList(), usr);
             
-            ViewBag.q = SessionQuantities();
+            ViewBag.q = quantities;
             return View("MyCart", cart);
         }
 

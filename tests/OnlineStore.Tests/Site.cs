@@ -31,7 +31,7 @@ public sealed class Site : IDisposable
         for (var until = DateTime.Now.AddMinutes(3); ; Thread.Sleep(1000))
         {
             try { if (client.GetAsync(Address).Result.IsSuccessStatusCode) return; }
-            catch (AggregateException) when (DateTime.Now < until) { }
+            catch (AggregateException) { }
             if (DateTime.Now > until) throw new TimeoutException("the site did not start");
         }
     }
