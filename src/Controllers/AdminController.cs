@@ -21,10 +21,15 @@ namespace OnlineStore.Controllers
       
         }
 
+        private bool IsAdmin()
+        {
+            var u = Session["user"] as user;
+            return u != null && u.type != null && u.type.Trim().Equals("Admin");
+        }
 
         public ActionResult Index()
         {
-            if (Session["user"] != null)
+            if (IsAdmin())
             {
                 ViewBag.no_of_users = repo.getAllUsers().ToList().Count();
 
@@ -37,7 +42,7 @@ namespace OnlineStore.Controllers
 
         public ActionResult AddProduct()
         {
-            if (Session["user"] != null)
+            if (IsAdmin())
             {
                 ViewBag.categoriesList = repo.getAllCategories();
                 ViewBag.brandsList = repo.getAllBrands();
@@ -49,7 +54,7 @@ namespace OnlineStore.Controllers
 
         public ActionResult AddBrand()
         {
-            if (Session["user"] != null)
+            if (IsAdmin())
             {
                 ViewBag.brandsList = repo.getAllBrands();
                 return View();
@@ -60,7 +65,7 @@ namespace OnlineStore.Controllers
 
         public ActionResult AddBrandItem(brand b)
         {
-            if (Session["user"] != null)
+            if (IsAdmin())
             {
                 if (repo.addBrand(b) == false)
                     ViewBag.info = "failed";
@@ -74,7 +79,7 @@ namespace OnlineStore.Controllers
 
         public ActionResult AddCategory()
         {
-            if (Session["user"] != null)
+            if (IsAdmin())
             {
                 ViewBag.categoryList = repo.getAllCategories();
                 return View();
@@ -86,7 +91,7 @@ namespace OnlineStore.Controllers
 
         public ActionResult AddCategoryItem(category c)
         {
-            if (Session["user"] != null)
+            if (IsAdmin())
             {
                 if (repo.addCategory(c) == false)
                     ViewBag.info = "failed";
@@ -100,7 +105,7 @@ namespace OnlineStore.Controllers
 
         public ActionResult AddSubCategory()
         {
-            if (Session["user"] != null)
+            if (IsAdmin())
             {
                 dataEntities mygategoryEntity = new dataEntities();
             ViewBag.subCategoryList = repo.getAllSubCategories();
@@ -113,13 +118,13 @@ namespace OnlineStore.Controllers
 
        public ActionResult AddSubCategoryItem(subCategory c)
         {
-            if (Session["user"] != null)
+            if (IsAdmin())
             {
                 string test = Request["cat"];
                 dataEntities mygategoryEntity = new dataEntities();
                 if (repo.addSubCategory(c,test) == false)
                     ViewBag.info = "failed";
-                ViewBag.categoryList = repo.getAllCategories();
+                ViewBag.subCategoryList = repo.getAllSubCategories();
                 return View("AddSubCategory", mygategoryEntity.categories.ToList());
 
             }
@@ -129,7 +134,7 @@ namespace OnlineStore.Controllers
 
         public ActionResult Profile()
         {
-            if (Session["user"] != null)
+            if (IsAdmin())
                 return View();
             else
                 return RedirectToAction("Index", "Home");
@@ -137,7 +142,7 @@ namespace OnlineStore.Controllers
 
         public ActionResult Additem(item it)
         {
-            if (Session["user"] != null)
+            if (IsAdmin())
             {
                 dataEntities d = new dataEntities();
                 int new_id;
@@ -173,7 +178,7 @@ namespace OnlineStore.Controllers
 
         public ActionResult Products()
         {
-            if (Session["user"] != null)
+            if (IsAdmin())
             {
                 return View(repo.getAllItems());
             }
@@ -184,7 +189,7 @@ namespace OnlineStore.Controllers
 
         public ActionResult Users()
         {
-            if (Session["user"] != null)
+            if (IsAdmin())
             {
                 return View(repo.getAllUsers());
             }
@@ -195,7 +200,7 @@ namespace OnlineStore.Controllers
 
         public ActionResult UpdateUser(user u)
         {
-            if (Session["user"] != null)
+            if (IsAdmin())
             {
                 return View(u);
             }
@@ -205,7 +210,7 @@ namespace OnlineStore.Controllers
 
         public ActionResult UpdateSave(user i)
         {
-            if (Session["user"] != null)
+            if (IsAdmin())
             {
                 repo.updateUser(i);
                 return View("Users",repo.getAllUsers());
@@ -214,9 +219,10 @@ namespace OnlineStore.Controllers
                 return RedirectToAction("Index", "Home");
         }
 
+        [HttpPost, ValidateAntiForgeryToken]
         public ActionResult DeleteUser(user u)
         {
-            if (Session["user"] != null)
+            if (IsAdmin())
             {
                 repo.deleteUser(u);
                 return View("Users",repo.getAllUsers());
@@ -225,9 +231,10 @@ namespace OnlineStore.Controllers
                 return RedirectToAction("Index", "Home");
         }
 
+        [HttpPost, ValidateAntiForgeryToken]
         public ActionResult DeleteItem(item i)
         {
-            if (Session["user"] != null)
+            if (IsAdmin())
             {
                 repo.deleteItem(i);
                 return View("Products", repo.getAllItems());
@@ -240,7 +247,7 @@ namespace OnlineStore.Controllers
 
         public ActionResult Remove()
         {
-            if (Session["user"] != null)
+            if (IsAdmin())
             {
                 ViewBag.brandsList = repo.getAllBrands();
                 ViewBag.categoryList = repo.getAllCategories();
@@ -251,9 +258,10 @@ namespace OnlineStore.Controllers
                 return RedirectToAction("Index", "Home");
         }
 
+        [HttpPost, ValidateAntiForgeryToken]
         public ActionResult DeleteSelected()
         {
-            if (Session["user"] != null)
+            if (IsAdmin())
             {
                 if (Request["b"] != null)
                 {
@@ -283,7 +291,7 @@ namespace OnlineStore.Controllers
 
         public ActionResult UpdateItem(item u)
         {
-            if (Session["user"] != null) {
+            if (IsAdmin()) {
                 return View(u); }
             else
                 return RedirectToAction("Index", "Home");
@@ -291,7 +299,7 @@ namespace OnlineStore.Controllers
 
         public ActionResult UpdateItemSave(item i)
         {
-            if (Session["user"] != null)
+            if (IsAdmin())
             {
                 repo.updateItem(i);
                 return View("Products", repo.getAllItems());
@@ -302,7 +310,7 @@ namespace OnlineStore.Controllers
 
         public ActionResult ManageAdmins()
         {
-            if (Session["user"] != null)
+            if (IsAdmin())
                 return View(repo.getAdmins());
             else
                 return RedirectToAction("Index", "Home");
@@ -310,7 +318,7 @@ namespace OnlineStore.Controllers
 
         public ActionResult AddAdmin()
         {
-            if (Session["user"] != null)
+            if (IsAdmin())
                 return View();
             else
                 return RedirectToAction("Index", "Home");
@@ -318,7 +326,7 @@ namespace OnlineStore.Controllers
 
         public ActionResult AddAdminBack(user u)
         {
-            if (Session["user"] != null)
+            if (IsAdmin())
             {
                 repo.addUser(u);
                 return View("AddAdmin");
@@ -329,7 +337,7 @@ namespace OnlineStore.Controllers
 
         public ActionResult getAllOrders()
         {
-            if (Session["user"] != null)
+            if (IsAdmin())
             {
                 return View(repo.getOrders());
             }
@@ -355,7 +363,7 @@ namespace OnlineStore.Controllers
 
         public ActionResult category()
         {
-            if (Session["user"] != null)
+            if (IsAdmin())
             {
                 dataEntities mygategoryEntity = new dataEntities();
                 string cat = Request["cat"];

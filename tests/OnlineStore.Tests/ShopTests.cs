@@ -72,7 +72,7 @@ public class ShopTests(Site site)
         Assert.Contains("Coat x 2 = 200", lines);
         Assert.Contains("Scarf x 5 = 75", lines);
         Assert.Contains("/Home/userHistory", lines);
-        Assert.Contains($"orderDetail?order_Id={order[0]}\">Order {order[0]}</a> cara", browser.Get("/Admin/getAllOrders"));
+        Assert.Contains($"orderDetail?order_Id={order[0]}\">Order {order[0]}</a> cara", site.LoggedIn("cody", admin: true).Get("/Admin/getAllOrders"));
         Assert.Contains("/Admin/getAllOrders", browser.Get($"/Admin/orderDetail?order_Id={order[0]}"));
     }
 

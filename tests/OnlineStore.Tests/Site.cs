@@ -1,6 +1,7 @@
 using System.Diagnostics;
 using System.Net;
 using System.Net.Sockets;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace OnlineStore.Tests;
@@ -48,10 +49,11 @@ public sealed class Site : IDisposable
     public HttpClient Browser() =>
         new(new HttpClientHandler { CookieContainer = new CookieContainer() }) { BaseAddress = Address };
 
-    public HttpClient LoggedIn(string name)
+    public HttpClient LoggedIn(string name, bool admin = false)
     {
         var browser = Browser();
         browser.Post("/Home/Verify", ("name", name), ("email", name + "@shop"), ("password", "pw"));
+        if (admin) Sql($"UPDATE user SET type = 'Admin' WHERE name = '{name}'");
         browser.Post("/Home/VerifyLogin", ("email", name + "@shop"), ("password", "pw"));
         return browser;
     }
@@ -81,6 +83,9 @@ public static class BrowserExtensions
 
     // The page's own content, without the layout's lists.
     public static string Main(this string page) => page[page.IndexOf("<main>")..page.IndexOf("</main>")];
+
+    public static string Token(this string page) =>
+        Regex.Match(page, "__RequestVerificationToken\" type=\"hidden\" value=\"([^\"]*)").Groups[1].Value;
 
     public static string Post(this HttpClient browser, string url, params (string, string)[] fields) =>
         browser.PostAsync(url, new FormUrlEncodedContent(fields.Select(f => KeyValuePair.Create(f.Item1, f.Item2)))).Result
