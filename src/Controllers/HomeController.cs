@@ -197,15 +197,19 @@ namespace OnlineStore.Controllers
         public ActionResult CheckOut()
         {
             var cart = SessionCart();
-            var usr = Session["user"] as user ?? new user();
+            var usr = Session["user"] as user;
+            if (usr == null)
+                return RedirectToAction("Index");
             var quantities = SessionQuantities();
             foreach(var it in cart)
             {
                 repo.updateItemsQuantity(it);
 
             }
-            repo.AddOrder(cart.Select((it, n) => new item { item_Id = it.item_Id, price = it.price, qSaled = quantities[n] }).ToList(), usr);
-            
+            if (cart.Count > 0)
+                repo.AddOrder(cart.Select((it, n) => new item { item_Id = it.item_Id, price = it.price, qSaled = quantities[n] }).ToList(), usr);
+            Session.Remove("cart");
+            Session.Remove("quantities");
             ViewBag.q = quantities;
             return View("MyCart", cart);
         }
@@ -317,7 +321,8 @@ namespace OnlineStore.Controllers
         {
             dataEntities fn = new dataEntities();
             List<item> i = new List<item>();
-            int sub = int.Parse(sub_cat);
+            int sub;
+            int.TryParse(sub_cat, out sub);
             if (cat.Equals("0") && brand.Equals("0"))
             {
                i = repo.findItems(val);

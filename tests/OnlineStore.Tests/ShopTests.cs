@@ -63,6 +63,11 @@ public class ShopTests(Site site)
         Assert.Contains("Scarf - 15 x 5", cart);
         Assert.DoesNotContain("x 1", cart);
         browser.Get("/Home/CheckOut");
+        browser.Get("/Home/CheckOut");
+        var stranger = site.Browser();
+        stranger.Post("/Home/Add", ("item_Id", coat), ("quantity", "1"));
+        stranger.Get("/Home/CheckOut");
+        Assert.Equal("0", site.Sql("SELECT count(*) FROM \"order\" WHERE u_id NOT IN (SELECT user_Id FROM user)"));
         var order = site.Sql("SELECT o.order_Id, o.total_amount FROM \"order\" o JOIN user u ON u.user_Id = o.u_id WHERE u.name = 'cara'").Split('|');
         Assert.Equal("275", order[1]);
         Assert.Equal($"{coat}|2|200.0\n{scarf}|5|75.0", site.Sql($"SELECT item_id, quantity, subtotal FROM orderDetail WHERE o_id = {order[0]} ORDER BY Id"));
