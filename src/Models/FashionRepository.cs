@@ -274,10 +274,6 @@ namespace OnlineStore.Models
             db.orders.Add(o1);
             db.SaveChanges();
 
-            //order Id
-            var mm = db.orders.Select(x => x).ToList();
-            var oo = mm.Last();
-
             //orderDetail Table
             orderDetail od = new orderDetail();
             foreach (item i in itemList)
@@ -285,7 +281,7 @@ namespace OnlineStore.Models
                 od.item_id = i.item_Id;
                 od.subtotal = (double)((int)i.qSaled * int.Parse(i.price));
                 od.quantity = i.qSaled;
-                od.o_id = oo.order_Id;
+                od.o_id = o1.order_Id;
                 db.orderDetails.Add(od);
                 db.SaveChanges();
             }
