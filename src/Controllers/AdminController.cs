@@ -10,9 +10,9 @@ namespace OnlineStore.Controllers
     public class AdminController : Controller
     {
         IFashionRepository repo;
-        public AdminController(IFashionRepository obj)
+        public AdminController(IFashionRepository repository)
         {
-            repo = obj;
+            repo = repository;
 
             ViewBag.brandsList = repo.getAllBrands();
             ViewBag.LatestItemsList = repo.getLatestItems();
@@ -107,9 +107,9 @@ namespace OnlineStore.Controllers
         {
             if (IsAdmin())
             {
-                dataEntities mygategoryEntity = new dataEntities();
+                dataEntities db = new dataEntities();
             ViewBag.subCategoryList = repo.getAllSubCategories();
-            return View(mygategoryEntity.categories.ToList());
+            return View(db.categories.ToList());
             }
             else
                 return RedirectToAction("Index", "Home");
@@ -120,12 +120,12 @@ namespace OnlineStore.Controllers
         {
             if (IsAdmin())
             {
-                string test = Request["cat"];
-                dataEntities mygategoryEntity = new dataEntities();
-                if (repo.addSubCategory(c,test) == false)
+                string cat = Request["cat"];
+                dataEntities db = new dataEntities();
+                if (repo.addSubCategory(c,cat) == false)
                     ViewBag.info = "failed";
                 ViewBag.subCategoryList = repo.getAllSubCategories();
-                return View("AddSubCategory", mygategoryEntity.categories.ToList());
+                return View("AddSubCategory", db.categories.ToList());
 
             }
             else
@@ -208,11 +208,11 @@ namespace OnlineStore.Controllers
                 return RedirectToAction("Index", "Home");
         }
 
-        public ActionResult UpdateSave(user i)
+        public ActionResult UpdateSave(user u)
         {
             if (IsAdmin())
             {
-                repo.updateUser(i);
+                repo.updateUser(u);
                 return View("Users",repo.getAllUsers());
             }
             else
@@ -289,10 +289,10 @@ namespace OnlineStore.Controllers
                 return RedirectToAction("Index", "Home");
         }
 
-        public ActionResult UpdateItem(item u)
+        public ActionResult UpdateItem(item i)
         {
             if (IsAdmin()) {
-                return View(u); }
+                return View(i); }
             else
                 return RedirectToAction("Index", "Home");
         }
@@ -349,8 +349,8 @@ namespace OnlineStore.Controllers
         {
             if (Session["user"] != null)
             {
-                dataEntities mygategoryEntity = new dataEntities();
-                List<orderDetail> mylist = mygategoryEntity.orderDetails.Where(x => x.o_id == o.order_Id).Select(x => x).ToList();
+                dataEntities db = new dataEntities();
+                List<orderDetail> mylist = db.orderDetails.Where(x => x.o_id == o.order_Id).Select(x => x).ToList();
                 if (o.total_amount == -1)
                 {
                     ViewBag.val = "abc";
@@ -365,10 +365,10 @@ namespace OnlineStore.Controllers
         {
             if (IsAdmin())
             {
-                dataEntities mygategoryEntity = new dataEntities();
+                dataEntities db = new dataEntities();
                 string cat = Request["cat"];
-                category my = mygategoryEntity.categories.FirstOrDefault(x => x.c_name.Equals(cat));
-                List<subCategory> mylist = mygategoryEntity.subCategories.Where(x => x.c_Id == my.category_Id).ToList();
+                category c = db.categories.FirstOrDefault(x => x.c_name.Equals(cat));
+                List<subCategory> mylist = db.subCategories.Where(x => x.c_Id == c.category_Id).ToList();
                 return View("subCats", mylist);
             }
             else

@@ -18,9 +18,9 @@ namespace OnlineStore.Controllers
         private static List<int> qList= new List<int>();
         
         
-        public HomeController(IFashionRepository obj)
+        public HomeController(IFashionRepository repository)
         {
-            repo = obj;
+            repo = repository;
             ViewBag.brandsList = repo.getAllBrands();
             ViewBag.LatestItemsList = repo.getLatestItems();
             ViewBag.PopularItemsList = repo.getPopularItems();
@@ -246,8 +246,8 @@ namespace OnlineStore.Controllers
         public ActionResult rangeSearch()
         {
             
-            var cat = Request["cat"];
-            var items = fx.items.Where(x => x.price == cat).ToList();
+            var price = Request["cat"];
+            var items = fx.items.Where(x => x.price == price).ToList();
             return View("itemsFound",items);
 
 
@@ -280,8 +280,8 @@ namespace OnlineStore.Controllers
             var str = Request["cat"];
             if (str != "")
             {
-                var name = fn.users.FirstOrDefault(x => x.name.Trim().Equals(str));
-                if (name != null)
+                var usr = fn.users.FirstOrDefault(x => x.name.Trim().Equals(str));
+                if (usr != null)
                 {
                     return "<div style=\"color:red\">User Name Already Exists!</div>";
                 }
@@ -301,8 +301,8 @@ namespace OnlineStore.Controllers
             var str = Request["cat"];
             if (str != "")
             {
-                var items = fn.users.Where(x => x.email.Trim().Equals(str.Trim()));
-                int count = items.Count();
+                var users = fn.users.Where(x => x.email.Trim().Equals(str.Trim()));
+                int count = users.Count();
                 if (count > 0)
                 {
                     return "<div style=\"color:red\">Email Already Registered!</div>";
@@ -320,35 +320,35 @@ namespace OnlineStore.Controllers
         public JsonResult aSearch(string val="",string cat="",string sub_cat="",string brand="")
         {
             dataEntities fn = new dataEntities();
-            List<item> i = new List<item>();
+            List<item> items = new List<item>();
             int sub;
             int.TryParse(sub_cat, out sub);
             if (cat.Equals("0") && brand.Equals("0"))
             {
-               i = repo.findItems(val);
+               items = repo.findItems(val);
             }
             else if (cat.Equals("0") && !(brand.Equals("0")))
             {
-               i = fn.items.Where(x => x.brand.Equals(brand) && x.name.Contains(val)).Select(x => x).ToList();
+               items = fn.items.Where(x => x.brand.Equals(brand) && x.name.Contains(val)).Select(x => x).ToList();
             }
             else if (!(cat.Equals("0")) && (sub!=0) && (brand.Equals("0")))
             {
-                i = fn.items.Where(x => x.category.Equals(cat) && x.s_id == sub && x.name.Contains(val)).Select(x => x).ToList();
+                items = fn.items.Where(x => x.category.Equals(cat) && x.s_id == sub && x.name.Contains(val)).Select(x => x).ToList();
             }
             else if (!(cat.Equals("0")) && (sub != 0) && !(brand.Equals("0")))
             {
-                i = fn.items.Where(x => x.category.Equals(cat) && x.brand.Equals(brand) &&  x.s_id == sub && x.name.Contains(val)).Select(x => x).ToList();
+                items = fn.items.Where(x => x.category.Equals(cat) && x.brand.Equals(brand) &&  x.s_id == sub && x.name.Contains(val)).Select(x => x).ToList();
             }
             else if (!(cat.Equals("0")) && (sub == 0) && !(brand.Equals("0")))
             {
-                i = fn.items.Where(x => x.category.Equals(cat) && x.brand.Equals(brand) && x.name.Contains(val)).Select(x => x).ToList();
+                items = fn.items.Where(x => x.category.Equals(cat) && x.brand.Equals(brand) && x.name.Contains(val)).Select(x => x).ToList();
             }
             else if (!(cat.Equals("0")) && (sub == 0) && (brand.Equals("0")))
             {
-                i = fn.items.Where(x => x.category.Equals(cat) && x.name.Contains(val)).Select(x => x).ToList();
+                items = fn.items.Where(x => x.category.Equals(cat) && x.name.Contains(val)).Select(x => x).ToList();
             }
 
-            return Json(i.Select(x => new { x.item_Id, x.name, x.brand, x.category, x.subName, x.price, x.stock }));
+            return Json(items.Select(x => new { x.item_Id, x.name, x.brand, x.category, x.subName, x.price, x.stock }));
         }
     }
 }

@@ -194,20 +194,20 @@ namespace OnlineStore.Models
             return l;
         }
 
-        public void deleteBrand(string u)
+        public void deleteBrand(string name)
         {
             brand b = new brand();
             dataEntities db = new dataEntities();
-            b = db.brands.First(x => x.bName.Equals(u));
+            b = db.brands.First(x => x.bName.Equals(name));
             db.brands.Remove(b);
             db.SaveChanges();
         }
 
-        public void deleteCategory(string u)
+        public void deleteCategory(string name)
         {
             category c = new category();
             dataEntities db = new dataEntities();
-            c = db.categories.First(x => x.c_name.Equals(u));
+            c = db.categories.First(x => x.c_name.Equals(name));
 
             for (int i = db.subCategories.ToList().Count() - 1; i >= 0; i--)
             {

@@ -31,8 +31,8 @@ namespace OnlineStore.Models
         List<order> getOrders();
         List<brand> getBrands(brand b);
 
-        void deleteBrand(string u);
-        void deleteCategory(string u);
+        void deleteBrand(string name);
+        void deleteCategory(string name);
         bool deleteSubCategory(string c, string s);
         void AddOrder(List<item> itemList , user u);
     }
