@@ -350,7 +350,7 @@ namespace OnlineStore.Controllers
             if (Session["user"] != null)
             {
                 dataEntities db = new dataEntities();
-                List<orderDetail> mylist = db.orderDetails.Where(x => x.o_id == o.order_Id).Select(x => x).ToList();
+                List<orderDetail> mylist = db.orderDetails.Where(x => x.o_id == o.order_Id).ToList();
                 if (o.total_amount == -1)
                 {
                     ViewBag.val = "abc";

@@ -329,23 +329,23 @@ namespace OnlineStore.Controllers
             }
             else if (cat.Equals("0") && !(brand.Equals("0")))
             {
-               items = fn.items.Where(x => x.brand.Equals(brand) && x.name.Contains(val)).Select(x => x).ToList();
+               items = fn.items.Where(x => x.brand.Equals(brand) && x.name.Contains(val)).ToList();
             }
             else if (!(cat.Equals("0")) && (sub!=0) && (brand.Equals("0")))
             {
-                items = fn.items.Where(x => x.category.Equals(cat) && x.s_id == sub && x.name.Contains(val)).Select(x => x).ToList();
+                items = fn.items.Where(x => x.category.Equals(cat) && x.s_id == sub && x.name.Contains(val)).ToList();
             }
             else if (!(cat.Equals("0")) && (sub != 0) && !(brand.Equals("0")))
             {
-                items = fn.items.Where(x => x.category.Equals(cat) && x.brand.Equals(brand) &&  x.s_id == sub && x.name.Contains(val)).Select(x => x).ToList();
+                items = fn.items.Where(x => x.category.Equals(cat) && x.brand.Equals(brand) &&  x.s_id == sub && x.name.Contains(val)).ToList();
             }
             else if (!(cat.Equals("0")) && (sub == 0) && !(brand.Equals("0")))
             {
-                items = fn.items.Where(x => x.category.Equals(cat) && x.brand.Equals(brand) && x.name.Contains(val)).Select(x => x).ToList();
+                items = fn.items.Where(x => x.category.Equals(cat) && x.brand.Equals(brand) && x.name.Contains(val)).ToList();
             }
             else if (!(cat.Equals("0")) && (sub == 0) && (brand.Equals("0")))
             {
-                items = fn.items.Where(x => x.category.Equals(cat) && x.name.Contains(val)).Select(x => x).ToList();
+                items = fn.items.Where(x => x.category.Equals(cat) && x.name.Contains(val)).ToList();
             }
 
             return Json(items.Select(x => new { x.item_Id, x.name, x.brand, x.category, x.subName, x.price, x.stock }));

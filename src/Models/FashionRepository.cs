@@ -10,7 +10,7 @@ namespace OnlineStore.Models
         public bool addUser(user u)
         {
             dataEntities db = new dataEntities();
-            if (db.users.Where(x => x.name.Equals(u.name)).Select(x => x).Count() > 0)
+            if (db.users.Where(x => x.name.Equals(u.name)).Count() > 0)
             {
                 return false;
             }
@@ -27,7 +27,7 @@ namespace OnlineStore.Models
         {
             dataEntities db = new dataEntities();
 
-            if (db.brands.Where(x => x.bName.Equals(b.bName)).Select(x => x).Count() > 0)
+            if (db.brands.Where(x => x.bName.Equals(b.bName)).Count() > 0)
             {
                 return false;
             }
@@ -40,7 +40,7 @@ namespace OnlineStore.Models
         public bool addCategory(category c)
         {
             dataEntities db = new dataEntities();
-            if (db.categories.Where(x => x.c_name.Equals(c.c_name)).Select(x => x).Count() > 0)
+            if (db.categories.Where(x => x.c_name.Equals(c.c_name)).Count() > 0)
             {
                 return false;
             }
@@ -53,7 +53,7 @@ namespace OnlineStore.Models
         {
             dataEntities db = new dataEntities();
             category orgC = db.categories.First(x => x.c_name.Equals(cat));
-            if (db.subCategories.Where(x => x.c_Id == orgC.category_Id && x.subName.Equals(c.subName)).Select(x => x).Count() > 0)
+            if (db.subCategories.Where(x => x.c_Id == orgC.category_Id && x.subName.Equals(c.subName)).Count() > 0)
             {
                 return false;
             }
@@ -67,12 +67,10 @@ namespace OnlineStore.Models
         public user verifyLogin(user u)
         {
             dataEntities db = new dataEntities();
-            user u1 = null;
-            if (db.users.Where(x => x.email.Equals(u.email) && x.password.Equals(u.password)).Select(x => x).Count() > 0)
+            if (db.users.Where(x => x.email.Equals(u.email) && x.password.Equals(u.password)).Count() > 0)
             {
 
-                u1 = db.users.Where(x => x.email.Equals(u.email) && x.password.Equals(u.password)).Select(x => x).First();
-                return u1;
+                return db.users.Where(x => x.email.Equals(u.email) && x.password.Equals(u.password)).First();
             }
             return null;
         }
@@ -103,22 +101,20 @@ namespace OnlineStore.Models
         }
         public void deleteUser(user u)
         {
-            user u1 = new user();
             dataEntities db = new dataEntities();
-            u1 = db.users.First(x => x.user_Id == u.user_Id);
+            user u1 = db.users.First(x => x.user_Id == u.user_Id);
             db.users.Remove(u1);
             db.SaveChanges();
         }
         public void deleteItem(item i)
         {
-            item i1 = new item();
             dataEntities db = new dataEntities();
             var orders = db.orderDetails.Where(x => x.item_id == i.item_Id);
             foreach (orderDetail o in orders)
             {
                 db.orderDetails.Remove(o);
             }
-            i1 = db.items.First(x => x.item_Id == i.item_Id);
+            item i1 = db.items.First(x => x.item_Id == i.item_Id);
             db.items.Remove(i1);
             db.SaveChanges();
         }
@@ -189,25 +185,21 @@ namespace OnlineStore.Models
         public List<item> getPopularItems()
         {
             dataEntities db = new dataEntities();
-            List<item> l = new List<item>();
-            l = db.items.Select(x => x).OrderByDescending(x => x.qSaled).ToList();
-            return l;
+            return db.items.OrderByDescending(x => x.qSaled).ToList();
         }
 
         public void deleteBrand(string name)
         {
-            brand b = new brand();
             dataEntities db = new dataEntities();
-            b = db.brands.First(x => x.bName.Equals(name));
+            brand b = db.brands.First(x => x.bName.Equals(name));
             db.brands.Remove(b);
             db.SaveChanges();
         }
 
         public void deleteCategory(string name)
         {
-            category c = new category();
             dataEntities db = new dataEntities();
-            c = db.categories.First(x => x.c_name.Equals(name));
+            category c = db.categories.First(x => x.c_name.Equals(name));
 
             for (int i = db.subCategories.ToList().Count() - 1; i >= 0; i--)
             {
@@ -250,9 +242,7 @@ namespace OnlineStore.Models
 
         {
             dataEntities db = new dataEntities();
-            List<user> u = new List<user>();
-            u = db.users.Where(x => x.type.Trim().Equals("Admin")).ToList();
-            return u;
+            return db.users.Where(x => x.type.Trim().Equals("Admin")).ToList();
         }
 
         public void AddOrder(List<item> itemList ,user u)
@@ -279,7 +269,7 @@ namespace OnlineStore.Models
             foreach (item i in itemList)
             {
                 od.item_id = i.item_Id;
-                od.subtotal = (double)((int)i.qSaled * int.Parse(i.price));
+                od.subtotal = (int)i.qSaled * int.Parse(i.price);
                 od.quantity = i.qSaled;
                 od.o_id = o1.order_Id;
                 db.orderDetails.Add(od);
